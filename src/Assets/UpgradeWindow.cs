@@ -23,13 +23,14 @@ public class UpgradeWindow : MonoBehaviour {
 	}
 
 	void RefreshWindow(){
+		currentId = 0;
 
 		while(db.windowReader.Read()){
 			currentId = int.Parse((db.windowReader["ID"])+"");
 			currentLv = int.Parse((db.windowReader["CurrentLevel"])+"");
 			nextCost = int.Parse((db.windowReader["Cost"+(currentLv+1)])+"");
 			upgradeName.text = (db.windowReader["Name"])+"";
-			cLevelProperty.text = (db.windowReader["LevelProperty"])+"" + " " + (db.windowReader["Name"])+"";
+			cLevelProperty.text = (db.windowReader["LevelProperty"+currentLv])+"" + " " + (db.windowReader["Name"])+"";
 			nLevelProperty.text = (db.windowReader["LevelProperty"+(currentLv+1)])+"" + " " + (db.windowReader["Name"])+"";
 			nLevelCost.text = (db.windowReader["Cost"+(currentLv+1)])+"" + "$";
 			upgradeImage.sprite = Resources.Load("Image/Upgrade/" + int.Parse((db.windowReader["ID"])+""), typeof(Sprite)) as Sprite;

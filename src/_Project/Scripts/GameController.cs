@@ -264,7 +264,7 @@ public class GameController : MonoBehaviour {
 					if((oldDate - System.DateTime.Now).TotalSeconds < 30 && (oldDate - System.DateTime.Now).TotalSeconds > 0){
 						timeToNextReward.text = "Supply team returning";
 					}
-					if(Advertisement.isReady("rewardedVideoZone")){
+					if(Advertisement.IsReady("rewardedVideoZone")){
 						if((oldDate - System.DateTime.Now).TotalSeconds < 1){
 							rewardButtonObject.SetActive(true);
 							lookSupplyObject.SetActive(false);

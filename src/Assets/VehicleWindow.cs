@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class VehicleWindow : MonoBehaviour {
+
+	public void ClearWindow(){
+		gameObject.SetActive(false);
+	}
+}
