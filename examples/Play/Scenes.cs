@@ -78,6 +78,7 @@ public static class Scenes {
 		menuObj.AddComponent<Animator> ();
 		menuObj.AddComponent<AudioSource> ();
 		MenuController menu = menuObj.AddComponent<MenuController> ();
+		menu.highscoreId = "LEADERBOARD_ID";
 		menu.gasUI = new [] { Add<Animator> ("Gas 1").gameObject, Add<Animator> ("Gas 2").gameObject, Add<Animator> ("Gas 3").gameObject };
 
 		DialogBox box = Fill (Add<DialogBox> ("Dialog Box"));
