@@ -60,6 +60,7 @@ public class MenuTests : Run {
 	[Fact]
 	public void RankingReportsTheBestScoreAndShowsTheBoardOnlyWhenRecorded () {
 		MenuController menu = Menu ();
+		menu.highscoreId = "Ranking " + System.Guid.NewGuid ();
 		StringWriter output = new StringWriter ();
 		System.Console.SetOut (output);
 		PlayerPrefs.SetFloat ("best", 500);

@@ -194,7 +194,7 @@ public static class Scenes {
 		g.AddComponent<Rigidbody> ().mass = 1200;
 		g.AddComponent<AudioSource> ();
 		g.AddComponent<AudioListener> ();
-		Box (g, new Vector3 (0, 0.75f, 0), new Vector3 (2, 1.5f, 4.5f));
+		Box (g, new Vector3 (0, 0.6f, 0), new Vector3 (2, 1.2f, 4.5f));
 		Car car = g.AddComponent<Car> ();
 		car.health = 100;
 		car.maxSpeed = 40;
