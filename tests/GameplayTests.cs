@@ -283,6 +283,12 @@ public class GameplayTests : Run {
 		Assert.False (zombie);
 		Assert.False (traffic);
 
+		GameObject spark = Ahead (gc, gc.car.spark, 0, 0);
+		Frames (45);
+		Assert.True (spark);
+		Frames (10);
+		Assert.False (spark);
+
 		GameObject atGameOver = Ahead (gc, gc.scenarioManager.traffic [0], 3.3f, 20);
 		atGameOver.GetComponent<DestroyBy> ().atGameOver = true;
 		Frames (1);

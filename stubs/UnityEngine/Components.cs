@@ -29,12 +29,8 @@ namespace UnityEngine {
 	public class Animation : Behaviour {
 		public AnimationClip clip;
 		public bool isPlaying;
-		public string played;
 		public void Play () => isPlaying = true;
-		public void Play (string animation) {
-			played = animation;
-			isPlaying = true;
-		}
+		public void Play (string animation) => isPlaying = true;
 		public void Stop () => isPlaying = false;
 	}
 

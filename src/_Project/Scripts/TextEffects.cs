@@ -3,7 +3,6 @@ using UnityEngine;
 public class TextEffects : MonoBehaviour {
 
 	public float startAlpha = 1;
-	public float fadeSpeed = 1;
 
 	private TextMesh textMesh;
 	private float alpha;
@@ -14,7 +13,7 @@ public class TextEffects : MonoBehaviour {
 	}
 
 	void Update () {
-		alpha -= Time.deltaTime * fadeSpeed;
+		alpha -= Time.deltaTime;
 		textMesh.color = new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, alpha);
 		if (alpha <= 0) {
 			Destroy(gameObject);
