@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -56,7 +57,7 @@ public abstract class Run : IDisposable {
 	}
 
 	protected static string Query (string sql) {
-		var reader = Object.FindObjectOfType<Database> ().BasicQuery (sql);
+		IDataReader reader = Object.FindObjectOfType<Database> ().BasicQuery (sql);
 		reader.Read ();
 		return reader [0] + "";
 	}

@@ -53,11 +53,12 @@ public static class Scenes {
 
 	static GameObject Prefab (string name, string tag = "Untagged") => Engine.Prefab (Obj (name, null, tag));
 
-	static T WithDestroyBy<T> (GameObject g, float cameraPositionOffset) {
+	// Removed once the camera has passed it by cameraPositionOffset.
+	static GameObject WithDestroyBy (GameObject g, float cameraPositionOffset) {
 		DestroyBy d = g.AddComponent<DestroyBy> ();
 		d.byCameraPosition = true;
 		d.cameraPositionOffset = cameraPositionOffset;
-		return g.GetComponent<T> ();
+		return g;
 	}
 
 	static BoxCollider Box (GameObject g, Vector3 center, Vector3 size) {
@@ -156,8 +157,8 @@ public static class Scenes {
 		sm.specialZombies = Enumerable.Range (1, 8).Select (i => Zombie ("Special Zombie " + i, i % 2 == 0, effect, marker)).ToArray ();
 		sm.obstacles = new [] { Obstacle ("Barrel", true, effect), Obstacle ("Roadblock", false, effect) };
 		sm.traffic = new [] { Traffic () };
-		sm.leftBlocks = new [] { WithDestroyBy<Transform> (Prefab ("Left Block"), 150).gameObject };
-		sm.rightBlocks = new [] { WithDestroyBy<Transform> (Prefab ("Right Block"), 150).gameObject };
+		sm.leftBlocks = new [] { WithDestroyBy (Prefab ("Left Block"), 150) };
+		sm.rightBlocks = new [] { WithDestroyBy (Prefab ("Right Block"), 150) };
 		sm.connectionTerrains = new [] { Terrain ("Connection Terrain") };
 		sm.roadTerrains = new [] { Terrain ("Road Terrain") };
 		sm.roadTerrains [0].tag = "Boundary";
@@ -186,7 +187,7 @@ public static class Scenes {
 	static GameObject Terrain (string name) {
 		GameObject g = Prefab (name);
 		g.AddComponent<Terrain> ().terrainData = new TerrainData { size = new Vector3 (20, 10, 120) };
-		return WithDestroyBy<Transform> (g, 150).gameObject;
+		return WithDestroyBy (g, 150);
 	}
 
 	static GameObject PlayerCar (GameObject effect) {
@@ -239,7 +240,7 @@ public static class Scenes {
 		g.AddComponent<Animator> ();
 		g.AddComponent<AudioSource> ();
 		Box (g, new Vector3 (0, 1, 0), new Vector3 (0.8f, 2, 0.8f));
-		Zombie z = WithDestroyBy<Transform> (g, 20).gameObject.AddComponent<Zombie> ();
+		Zombie z = WithDestroyBy (g, 20).AddComponent<Zombie> ();
 		z.health = 2;
 		z.explode = explode;
 		z.follow = true;
@@ -255,7 +256,7 @@ public static class Scenes {
 		GameObject g = Prefab (name, "Obstacle");
 		g.AddComponent<Rigidbody> ().mass = 50;
 		Box (g, new Vector3 (0, 0.5f, 0), new Vector3 (1, 1, 1));
-		Obstacle o = WithDestroyBy<Transform> (g, 20).gameObject.AddComponent<Obstacle> ();
+		Obstacle o = WithDestroyBy (g, 20).AddComponent<Obstacle> ();
 		o.damage = 15;
 		o.explode = explode;
 		o.explosion = effect;
@@ -268,7 +269,7 @@ public static class Scenes {
 		g.AddComponent<Rigidbody> ().mass = 1000;
 		g.AddComponent<AudioSource> ().loop = true;
 		Box (g, new Vector3 (0, 0.75f, 0), new Vector3 (2, 1.5f, 4.5f));
-		Traffic t = WithDestroyBy<Transform> (g, 20).gameObject.AddComponent<Traffic> ();
+		Traffic t = WithDestroyBy (g, 20).AddComponent<Traffic> ();
 		t.motorForce = 300;
 		t.wheelsRear = new [] { Add<WheelCollider> ("Wheel RL", g.transform), Add<WheelCollider> ("Wheel RR", g.transform) };
 		Fill (t);
