@@ -10,6 +10,15 @@ public class GameplayTests : Run {
 
 	static GameObject Ahead (GameController gc, GameObject prefab, float x, float z) => Spawn (prefab, gc.car.transform.position + new Vector3 (x, -0.2f, z));
 
+	static TouchInput Touch () => GameObject.FindGameObjectWithTag ("Canvas").GetComponent<TouchInput> ();
+
+	// 10 m ahead, wide enough for any shot of the gun's spread to hit.
+	static GameObject Target (GameController gc, GameObject prefab) {
+		GameObject target = Ahead (gc, prefab, 0, 10);
+		target.GetComponent<BoxCollider> ().size = new Vector3 (40, 6, 1);
+		return target;
+	}
+
 	[Fact]
 	public void AStartedRunLoadsTheChosenCarItsGunAndTheRoad () {
 		PlayerPrefs.SetInt ("disableAudio", 1);
@@ -21,9 +30,8 @@ public class GameplayTests : Run {
 		Assert.Equal ("12", gc.ammotxt [0].text);
 		Assert.True (gc.gunUI [0].activeSelf);
 		Assert.False (gc.gunUI [1].activeSelf);
-		TouchInput touch = GameObject.FindGameObjectWithTag ("Canvas").GetComponent<TouchInput> ();
-		Assert.True (touch.gun [0].gameObject.activeSelf);
-		Assert.False (touch.gun [1].gameObject.activeSelf);
+		Assert.True (Touch ().gun [0].gameObject.activeSelf);
+		Assert.False (Touch ().gun [1].gameObject.activeSelf);
 		Assert.Equal (2, Engine.objects.Count (g => g.name == "Left Block"));
 		Assert.Single (Engine.objects, g => g.name == "Road Terrain");
 	}
@@ -124,9 +132,8 @@ public class GameplayTests : Run {
 	[Fact]
 	public void FiringThroughTouchInputSpendsAmmoKillsAZombieAndReloads () {
 		GameController gc = Gameplay (1);
-		TouchInput touch = GameObject.FindGameObjectWithTag ("Canvas").GetComponent<TouchInput> ();
-		GameObject zombie = Ahead (gc, gc.scenarioManager.zombiesArray [0], 0, 10);
-		zombie.GetComponent<BoxCollider> ().size = new Vector3 (40, 6, 1);
+		TouchInput touch = Touch ();
+		GameObject zombie = Target (gc, gc.scenarioManager.zombiesArray [0]);
 		Frames (1);
 		touch.FireButton ();
 		Assert.Equal ("11", gc.ammotxt [0].text);
@@ -150,19 +157,16 @@ public class GameplayTests : Run {
 	[Fact]
 	public void ShotsExplodeBarrelsAndPushTraffic () {
 		GameController gc = Gameplay (1);
-		TouchInput touch = GameObject.FindGameObjectWithTag ("Canvas").GetComponent<TouchInput> ();
-		GameObject barrel = Ahead (gc, gc.scenarioManager.obstacles [0], 0, 10);
-		barrel.GetComponent<BoxCollider> ().size = new Vector3 (40, 6, 1);
+		GameObject barrel = Target (gc, gc.scenarioManager.obstacles [0]);
 		Frames (1);
-		touch.FireButton ();
+		Touch ().FireButton ();
 		Frames (1);
 		Assert.False (barrel);
 
-		GameObject traffic = Ahead (gc, gc.scenarioManager.traffic [0], 0, 10);
-		traffic.GetComponent<BoxCollider> ().size = new Vector3 (40, 6, 1);
+		GameObject traffic = Target (gc, gc.scenarioManager.traffic [0]);
 		Frames (20);
 		Vector3 velocity = traffic.GetComponent<Rigidbody> ().velocity;
-		touch.FireButton ();
+		Touch ().FireButton ();
 		Assert.NotEqual (velocity, traffic.GetComponent<Rigidbody> ().velocity);
 	}
 
