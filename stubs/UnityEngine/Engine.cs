@@ -81,10 +81,10 @@ namespace UnityEngine {
 
 		// Calls a message method by name, private or public, with or without its one argument.
 		internal static void Call (MonoBehaviour b, string name, object value) {
-			if (!b || !methods.TryGetValue ((b.GetType (), name), out MethodInfo m)) {
-				if (!b) {
-					return;
-				}
+			if (!b) {
+				return;
+			}
+			if (!methods.TryGetValue ((b.GetType (), name), out MethodInfo m)) {
 				m = methods [(b.GetType (), name)] = b.GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			}
 			try {
