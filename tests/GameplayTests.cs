@@ -106,11 +106,15 @@ public class GameplayTests : Run {
 		Assert.False (zombie);
 		Assert.Equal (1, gc.killCombo);
 		Assert.Equal (100, gc.health);
+		gc.bonusMultiplier = 2;
+		float score = gc.score;
 		foreach (WheelCollider w in wheels) {
 			w.isGrounded = true;
 		}
 		Frames (40);
 		Assert.StartsWith ("JUMP +", Notification (gc).text);
+		float jump = float.Parse (Notification (gc).text.Substring (6));
+		Assert.InRange (gc.score - score, jump, jump + 10);
 	}
 
 	[Fact]
@@ -222,13 +226,15 @@ public class GameplayTests : Run {
 		menu.LoadScene (1);
 		Frames (2);
 		GameController gc = Object.FindObjectOfType<GameController> ();
-		gc.score = score;
+		gc.score = score - 150;
+		gc.AddScore (100, "NEAR MISS RIGHT");
 		gc.armor = 0;
 		gc.TakeDamage (100);
 		Frames (2);
 
 		Assert.True (gc.gameOverUI.activeSelf);
 		Assert.DoesNotContain (gc.gameplayUI, g => g.activeSelf);
+		Assert.Equal ("Performance bonus +50", gc.gameOverBonus.text);
 		Assert.Equal ("Score " + score, gc.gameOverScore.text);
 		Assert.Equal ("Earned\n" + cash + "$", gc.gameOverEarnedCoin.text);
 		Assert.Equal (score, PlayerPrefs.GetFloat ("best"));
@@ -288,10 +294,12 @@ public class GameplayTests : Run {
 		Assert.False (traffic);
 
 		GameObject spark = Ahead (gc, gc.car.spark, 0, 0);
+		GameObject sparkTarget = new GameObject ("Spark Target");
+		Ahead (gc, gc.car.spark, 0, 0).GetComponent<DestroyBy> ().objToDestroy = sparkTarget;
 		Frames (45);
-		Assert.True (spark);
+		Assert.True (spark && sparkTarget);
 		Frames (10);
-		Assert.False (spark);
+		Assert.False (spark || sparkTarget);
 
 		GameObject atGameOver = Ahead (gc, gc.scenarioManager.traffic [0], 3.3f, 20);
 		atGameOver.GetComponent<DestroyBy> ().atGameOver = true;

@@ -17,7 +17,7 @@ public class DestroyBy : MonoBehaviour {
 			if (!objToDestroy) {
 				Destroy(gameObject, lifetime);
 			} else {
-				Destroy(objToDestroy);
+				Destroy(objToDestroy, lifetime);
 			}
 		}
 	}

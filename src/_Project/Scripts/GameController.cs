@@ -242,6 +242,8 @@ public class GameController : MonoBehaviour {
 			}
 			if (gameOverUI.activeSelf == false) {
 				gameOverMoment = Time.time;
+				float bonus = (totalKill + totalNearMiss) * 50;
+				score += bonus;
 				if (PlayerPrefs.GetFloat("best") < score) {
 					PlayerPrefs.SetFloat("best", score);
 					Social.ReportScore((long)PlayerPrefs.GetFloat("best"), "LEADERBOARD_ID", null);
@@ -278,8 +280,6 @@ public class GameController : MonoBehaviour {
 					timeToNextReward.gameObject.SetActive(true);
 				}
 				skidding = false;
-				float bonus = (totalKill + totalNearMiss) * 50;
-				score += bonus;
 				gameOverBonus.text = "Performance bonus +" + bonus;
 				gameOverScore.text = "Score " + (int)score;
 				gameOverEarnedCoin.text = "Earned\n" + EarnCash(score) + "$";
@@ -353,7 +353,7 @@ public class GameController : MonoBehaviour {
 
 		if (Time.time - lastCarOffGroundTime > 0.6F && jumpScore > 100) {
 			Notification("JUMP " + "+" + jumpScore * bonusMultiplier * 5);
-			AddScore(jumpScore * bonusMultiplier * 5, string.Empty);
+			AddScore(jumpScore * 5, string.Empty);
 			jumpScore = 0;
 		}
 
