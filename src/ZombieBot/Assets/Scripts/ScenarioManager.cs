@@ -56,17 +56,17 @@ public class ScenarioManager : MonoBehaviour
         {
 
             //Generate Terrains and Blocks on lanes
-            int index = Random.Range(0, leftBlocks.Length);
-            int index2 = Random.Range(0, rightBlocks.Length);
-            int index3 = Random.Range(0, connectionTerrains.Length);
-            Instantiate(leftBlocks[index], scenario.GetComponent<Scenario>().leftBlockPoints.position, Quaternion.identity);
-            Instantiate(rightBlocks[index2], scenario.GetComponent<Scenario>().rightBlockPoints.position, Quaternion.identity);
-            Instantiate(connectionTerrains[index3], scenario.GetComponent<Scenario>().connectionTerrainPoint.position, Quaternion.identity);
+            int leftBlockIndex = Random.Range(0, leftBlocks.Length);
+            int rightBlockIndex = Random.Range(0, rightBlocks.Length);
+            int connectionTerrainIndex = Random.Range(0, connectionTerrains.Length);
+            Instantiate(leftBlocks[leftBlockIndex], scenario.GetComponent<Scenario>().leftBlockPoints.position, Quaternion.identity);
+            Instantiate(rightBlocks[rightBlockIndex], scenario.GetComponent<Scenario>().rightBlockPoints.position, Quaternion.identity);
+            Instantiate(connectionTerrains[connectionTerrainIndex], scenario.GetComponent<Scenario>().connectionTerrainPoint.position, Quaternion.identity);
         }
 
         //Generate Road on second scenario
-        int index4 = Random.Range(0, roadTerrains.Length);
-        Instantiate(roadTerrains[index4], scenarios[1].GetComponent<Scenario>().roadTerrainPoint.position, Quaternion.identity);
+        int roadTerrainIndex = Random.Range(0, roadTerrains.Length);
+        Instantiate(roadTerrains[roadTerrainIndex], scenarios[1].GetComponent<Scenario>().roadTerrainPoint.position, Quaternion.identity);
     }
 
     // Update is called once per frame
@@ -92,13 +92,13 @@ public class ScenarioManager : MonoBehaviour
                     int trafficCount = Random.Range(gameController.trafficCount - 1, gameController.trafficCount);
 
                     //Generate Terrains and Blocks randomly
-                    int index = Random.Range(0, leftBlocks.Length);
-                    int index2 = Random.Range(0, rightBlocks.Length);
-                    int index3 = Random.Range(0, roadTerrains.Length);
-                    int index4 = Random.Range(0, connectionTerrains.Length);
+                    int leftBlockIndex = Random.Range(0, leftBlocks.Length);
+                    int rightBlockIndex = Random.Range(0, rightBlocks.Length);
+                    int roadTerrainIndex = Random.Range(0, roadTerrains.Length);
+                    int connectionTerrainIndex = Random.Range(0, connectionTerrains.Length);
 
                     //Generate Obstacles
-                    float roadTerrainZIndex = roadTerrains[index3].GetComponent<Terrain>().terrainData.size.z;
+                    float roadTerrainLength = roadTerrains[roadTerrainIndex].GetComponent<Terrain>().terrainData.size.z;
                     for (int i = 0; i < obstacleNum; i++)
                     {
 
@@ -107,7 +107,7 @@ public class ScenarioManager : MonoBehaviour
                         Vector3 obstaclePosition = new Vector3(
                             Random.Range(scenario.GetComponent<Scenario>().obstaclePointsLeft[0].position.x, scenario.GetComponent<Scenario>().obstaclePointsLeft[1].position.x),
                             obstaclePositionY,
-                            Random.Range(-roadTerrainZIndex / 2.3f, roadTerrainZIndex / 2.3f) + scenario.transform.position.z
+                            Random.Range(-roadTerrainLength / 2.3f, roadTerrainLength / 2.3f) + scenario.transform.position.z
                             );
 
                         for (int li = 0; li < frozenObstacles.Count; li++)
@@ -120,7 +120,7 @@ public class ScenarioManager : MonoBehaviour
                                     obstaclePosition = new Vector3(
                                     Random.Range(scenario.GetComponent<Scenario>().obstaclePointsLeft[0].position.x, scenario.GetComponent<Scenario>().obstaclePointsLeft[1].position.x),
                                     obstaclePositionY,
-                                    Random.Range(-roadTerrainZIndex / 2.3f, roadTerrainZIndex / 2.3f) + scenario.transform.position.z
+                                    Random.Range(-roadTerrainLength / 2.3f, roadTerrainLength / 2.3f) + scenario.transform.position.z
                                     );
                                 }
                             }
@@ -136,7 +136,7 @@ public class ScenarioManager : MonoBehaviour
                         Vector3 obstaclePosition2 = new Vector3(
                             Random.Range(scenario.GetComponent<Scenario>().obstaclePointsRight[0].position.x, scenario.GetComponent<Scenario>().obstaclePointsRight[1].position.x),
                             obstaclePositionY,
-                            Random.Range(-roadTerrainZIndex / 2.3f, roadTerrainZIndex / 2.3f) + scenario.transform.position.z
+                            Random.Range(-roadTerrainLength / 2.3f, roadTerrainLength / 2.3f) + scenario.transform.position.z
                             );
 
                         for (int li = 0; li < frozenObstacles.Count; li++)
@@ -149,7 +149,7 @@ public class ScenarioManager : MonoBehaviour
                                     obstaclePosition2 = new Vector3(
                                         Random.Range(scenario.GetComponent<Scenario>().obstaclePointsRight[0].position.x, scenario.GetComponent<Scenario>().obstaclePointsRight[1].position.x),
                                         obstaclePositionY,
-                                        Random.Range(-roadTerrainZIndex / 2.3f, roadTerrainZIndex / 2.3f) + scenario.transform.position.z
+                                        Random.Range(-roadTerrainLength / 2.3f, roadTerrainLength / 2.3f) + scenario.transform.position.z
                                     );
                                 }
                             }
@@ -176,7 +176,7 @@ public class ScenarioManager : MonoBehaviour
                         int zombie = Random.Range(0, zombies.Count);
 
                         Vector3 zombiePosition = new Vector3(
-                            trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainZIndex / 2, roadTerrainZIndex / 2) + scenario.transform.position.z);
+                            trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainLength / 2, roadTerrainLength / 2) + scenario.transform.position.z);
 
                         Vector3 zombieAngle = new Vector3(
                             0, Random.Range(0, 359), 0);
@@ -195,7 +195,7 @@ public class ScenarioManager : MonoBehaviour
                                             zombie = Random.Range(0, zombies.Count);
                                             wayPosition = Random.Range(0, trafficWayPosition.Length);
                                             zombiePosition = new Vector3(
-                                                trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainZIndex / 2, roadTerrainZIndex / 2) + scenario.transform.position.z);
+                                                trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainLength / 2, roadTerrainLength / 2) + scenario.transform.position.z);
                                             li = 0;
                                         }
                                     }
@@ -227,7 +227,7 @@ public class ScenarioManager : MonoBehaviour
                         int traffic = Random.Range(0, this.traffic.Length);
 
                         Vector3 trafficPosition =
-                            new Vector3(trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainZIndex / 2, roadTerrainZIndex / 3) + scenario.transform.position.z);
+                            new Vector3(trafficWayPosition[wayPosition], trafficPositionY, Random.Range(-roadTerrainLength / 2, roadTerrainLength / 3) + scenario.transform.position.z);
                         Quaternion trafficAngle = new Quaternion(0, 0, 0, 0);
 
                         for (int li = 0; li < frozenTraffic.Count; li++)
@@ -237,7 +237,7 @@ public class ScenarioManager : MonoBehaviour
 									if (frozenTraffic [li].transform.position.z - trafficPosition.z > -25) {
 										wayPosition = Random.Range (0, trafficWayPosition.Length);
 										trafficPosition = 
-											new Vector3 (trafficWayPosition [wayPosition], trafficPositionY, Random.Range (-roadTerrainZIndex / 2, roadTerrainZIndex / 3) + scenario.transform.position.z);
+											new Vector3 (trafficWayPosition [wayPosition], trafficPositionY, Random.Range (-roadTerrainLength / 2, roadTerrainLength / 3) + scenario.transform.position.z);
 										li = 0;
 									}
 								}
@@ -257,10 +257,10 @@ public class ScenarioManager : MonoBehaviour
 
 
 
-                    Instantiate(leftBlocks[index], scenario.GetComponent<Scenario>().leftBlockPoints.position, Quaternion.identity);
-                    Instantiate(rightBlocks[index2], scenario.GetComponent<Scenario>().rightBlockPoints.position, Quaternion.identity);
-                    Instantiate(roadTerrains[index3], scenario.GetComponent<Scenario>().roadTerrainPoint.position, Quaternion.identity);
-                    Instantiate(connectionTerrains[index4], scenario.GetComponent<Scenario>().connectionTerrainPoint.position, Quaternion.identity);
+                    Instantiate(leftBlocks[leftBlockIndex], scenario.GetComponent<Scenario>().leftBlockPoints.position, Quaternion.identity);
+                    Instantiate(rightBlocks[rightBlockIndex], scenario.GetComponent<Scenario>().rightBlockPoints.position, Quaternion.identity);
+                    Instantiate(roadTerrains[roadTerrainIndex], scenario.GetComponent<Scenario>().roadTerrainPoint.position, Quaternion.identity);
+                    Instantiate(connectionTerrains[connectionTerrainIndex], scenario.GetComponent<Scenario>().connectionTerrainPoint.position, Quaternion.identity);
 
                 }
 
