@@ -121,8 +121,7 @@ public class MenuController : MonoBehaviour {
 		}
 		
 
-		long tempG = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-		DateTime oldDate = System.DateTime.FromBinary(tempG);
+		DateTime oldDate = System.DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString")));
 
 		if(Application.internetReachability != NetworkReachability.NotReachable){
 			if((oldDate - System.DateTime.Now).TotalSeconds<1 && Advertisement.IsReady("rewardedVideoZone")){

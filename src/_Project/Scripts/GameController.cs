@@ -254,8 +254,7 @@ public class GameController : MonoBehaviour {
 					timeToNextReward.gameObject.SetActive(true);
 					offlineObject.SetActive(false);
 					
-					long temp = System.Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-					System.DateTime oldDate = System.DateTime.FromBinary(temp);
+					System.DateTime oldDate = System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString("sysString")));
 					
 					if((oldDate - System.DateTime.Now).TotalSeconds > 90){
 						timeToNextReward.text = "Sending supply team";
