@@ -7,7 +7,7 @@ public class NearMissController : MonoBehaviour {
 	public Transform nearMissParent;
 
 	private Car car;
-	private int i;
+	private int attachCount;
 	private GameController gameController;
 	
 
@@ -23,7 +23,7 @@ public class NearMissController : MonoBehaviour {
 		if (!gameController) {
 			gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 		}
-		if (car && i == 0) {
+		if (car && attachCount == 0) {
 			transform.localScale = GameObject.FindGameObjectWithTag("Player").GetComponent<Car>().nearMissColliderScale;
 
 			if (side == "RIGHT") {
@@ -33,7 +33,7 @@ public class NearMissController : MonoBehaviour {
 				transform.parent = GameObject.FindGameObjectWithTag("Player").GetComponent<Car>().leftNearMissAnchor.transform;
 			}
 			transform.localPosition = Vector3.zero;
-			i++;
+			attachCount++;
 		}
 	}
 
