@@ -34,9 +34,6 @@ public class MenuController : MonoBehaviour {
 	public GameObject loginButton;
 	public GameObject rankingButton;
 
-	long q;
-	DateTime w;
-
 	public void LoginButton ()
 	{
 		Social.localUser.Authenticate(success => 
